@@ -17,4 +17,5 @@ public static class GameEnums
 
     public static string levelsKey = "levelsUnlocked";
     public static string bestScore = "_bestScore";
+    public static string dailyBonusDay = "dailyBonusDay";
 }

@@ -229,7 +229,7 @@ public class SoundManager : MonoBehaviour
     /// <summary>
     /// Indexes at or past the end are ignored. Negative indexes are not checked.
     /// </summary>
-    public void PlaySource1Clip(int clipindex, float delayy)
+    public void PlaySource1Clip(int clipindex, float delayy = 0f)
     {
         if (clipindex >= source1clips.Length)
         {
