@@ -55,14 +55,14 @@ public static class Host
 
     static bool OnScreen(Component c) => Math.Abs(c.transform.position.x) < halfWidth;
 
-    /// <summary>The active, interactable button of that name gets the click; then a frame runs.</summary>
+    /// <summary>The active, interactable button of that name gets the click; the game then runs a tenth of a second.</summary>
     static string Click(string name)
     {
         var buttons = Object.FindObjectsOfType<Button>().Where(b => b.name == name && b.enabled && OnScreen(b)).ToList();
         var button = buttons.FirstOrDefault(b => b.interactable);
         if (button == null) return buttons.Any() ? name + " is locked\n" : "no button " + name + " on screen\n";
         button.onClick.Invoke();
-        Frames(1);
+        Frames(6);
         return "";
     }
 
@@ -115,7 +115,7 @@ public static class Host
         if (cam)
         {
             float top = cam.transform.position.y + cam.orthographicSize, bottom = cam.transform.position.y - cam.orthographicSize;
-            var player = GameManager_Dash.instance.player;
+            var player = Object.FindObjectOfType<PlayerControl>();
             text.Append("World\n  player slot " + player.GetIndex() + " at " + Place(player) + (player.GetComponent<Collider2D>().isTrigger ? " shielded" : "") + "\n");
             foreach (var c in Object.FindObjectsOfType<Collider2D>().Where(c => c.transform.position.y <= top && c.transform.position.y >= bottom))
             {

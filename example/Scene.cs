@@ -1,5 +1,5 @@
 // The scene that the engine would load (its file is not in the project): the canvas with pages 0 to 7,
-// the two game worlds that StartGame activates and the prefabs under an inactive holder. Blank placeholders
+// the two game worlds that StartGame activates, the game manager and the prefabs under an inactive holder. Blank placeholders
 // stand for art and sound; challenge data, prices and colours are plain values. Fields are set as the
 // engine sets serialized fields, before anything wakes.
 using System;
@@ -126,7 +126,7 @@ public static class Scene
         }
         var play = Btn("Play", menu, () => ui.StartGame());
         var buy = Btn("Buy", menu, null);
-        var shop = Add<UpgradeHandler>(Obj("Shop", menu), "playbtn", play, "buyBtn", buy, "priceTxt", Label("Price", menu), "horizonScroll", skins,
+        var shop = Add<UpgradeHandler>(Obj("Shop", menu), "playbtn", play, "buyBtn", buy, "priceTxt", Label("Price", buy.transform), "horizonScroll", skins,
             "socialIcons", socialIcons, "_orgColor", Color.white, "color1", new Color(0.23f, 0.35f, 0.6f), "color2", new Color(0.1f, 0.63f, 0.95f), "color3", new Color(0.8f, 0.2f, 0.5f));
         buy.onClick.AddListener(shop.BuyChar);
         Btn("Help", menu, ui.StartHelp);
@@ -209,8 +209,6 @@ public static class Scene
                 "skin1", Obj("Skin", arrow.transform).AddComponent<SpriteRenderer>(), "skin2", Obj("Face", arrow.transform).AddComponent<SpriteRenderer>(),
                 "_rigidbody", body, "speed", 0.04f);
             Add<CamFollow>(cam, "player", player.transform, "_playerControl", pc);
-            Add<GameManager_Dash>(Obj("GameManager", root), "rend", Obj("Background", root).AddComponent<MeshRenderer>(), "player", pc,
-                "playerSkins", Sprites("skin"), "expressions", Sprites("face"), "coinEffect", sparkle);
             var handler = Obj("Obstacles", root);
             if (!help)
                 return (root.gameObject, pc, Add<ObstaclesHandler>(handler, "_shapeSets", shapeSets, "bonusLine", bonusLine, "coin", coin,
@@ -223,6 +221,11 @@ public static class Scene
         }
         var (ingameObj, player, obstacles) = World("Ingame", false);
         var (helpIngame, _, _) = World("HelpIngame", true);
+        // One game manager for both worlds, awake from the start, so that the help world's "HELP" is not
+        // overwritten by a second manager's Start.
+        var manager = Obj("GameManager");
+        Add<GameManager_Dash>(manager, "rend", manager.AddComponent<MeshRenderer>(), "player", player,
+            "playerSkins", Sprites("skin"), "expressions", Sprites("face"), "coinEffect", sparkle);
 
         var challengeTimer = Label("ChallengeTimer", challengeUI.transform);
         Set(challenges, "_challanges", Enumerable.Range(0, 27).Select(Challenge).ToArray(), "challengeUI", challengeUI, "challengeDetailPop", popup,
