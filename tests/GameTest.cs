@@ -1,10 +1,13 @@
 // Each test starts the game afresh, as a new process would: the scripts' static fields at their first
 // values, the prefs empty or read from a file, the example's scene loaded. What the game logs is kept.
+// Where a test needs a shape in the arrow's way, it moves the player as a player steering would.
 using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -12,16 +15,16 @@ public abstract class GameTest
 {
     protected readonly StringWriter log = new StringWriter();
 
+    /// <summary>The scripts' static fields as the first test found them, before the game ever ran.</summary>
+    static readonly (FieldInfo field, object value)[] firstValues = typeof(UIHandler_Dash).Assembly.GetTypes()
+        .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+        .Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, f.GetValue(null))).ToArray();
+
     protected GameTest()
     {
         Console.SetOut(log);
         Start(null);
     }
-
-    /// <summary>The scripts' static fields as the first test found them, before the game ever ran.</summary>
-    static readonly (FieldInfo field, object value)[] firstValues = typeof(UIHandler_Dash).Assembly.GetTypes()
-        .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-        .Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, f.GetValue(null))).ToArray();
 
     protected static void Start(string prefsFile)
     {
@@ -30,4 +33,50 @@ public abstract class GameTest
     }
 
     protected static string Do(params string[] commands) => string.Concat(commands.Select(Host.Do));
+
+    /// <summary>Starts a fresh game past the tutorial, as a player who has done it.</summary>
+    protected static void StartPastTutorial()
+    {
+        var prefs = Path.GetTempFileName();
+        File.WriteAllText(prefs, GameEnums.helpShowed + "\t1\n");
+        Start(prefs);
+        File.Delete(prefs);
+    }
+
+    protected static PlayerControl Player => Object.FindObjectOfType<PlayerControl>();
+    protected static int Slot => Player.GetIndex();
+
+    /// <summary>The first shape ahead of the player that fits, once one has come; till then the player dodges.</summary>
+    protected static Obstacle Shape(Func<Obstacle, bool> fits)
+    {
+        Obstacle shape = null;
+        Dodge(() => (shape = Object.FindObjectsOfType<Obstacle>().FirstOrDefault(o => o.transform.position.y > Player.transform.position.y + 1 && fits(o))) != null, 30);
+        return shape;
+    }
+
+    /// <summary>Once the shape has started moving, steers the player onto it; the next frame they meet.</summary>
+    protected static void Dash(Obstacle shape)
+    {
+        Do("wait 0.02");
+        Player.transform.position = shape.transform.position;
+        Do("wait 0.02");
+    }
+
+    protected static void DashOther() => Dash(Shape(o => (int)o.type != Slot));
+
+    /// <summary>Steers frame by frame clear of shapes of other colours, into a bonus line once it is near, until done.</summary>
+    protected static void Dodge(Func<bool> done, float seconds)
+    {
+        for (int i = 0; i < seconds * 60 && !done(); i++)
+        {
+            var p = Player.transform.position;
+            var line = Object.FindObjectsOfType<Collider2D>().FirstOrDefault(c => c.CompareTag("bonusTrigger") && c.transform.position.y - p.y < 2.5f);
+            var others = Object.FindObjectsOfType<Obstacle>().Where(o => (int)o.type != Slot && Math.Abs(o.transform.position.y - p.y) < 3).ToList();
+            float x = line ? line.transform.position.x : new[] { -2f, -1f, 0f, 1f, 2f }
+                .OrderByDescending(l => others.Select(o => Math.Abs(o.transform.position.x - l) - o.transform.localScale.x / 2).DefaultIfEmpty(9).Min()).First();
+            Player.transform.position = new Vector3(x, p.y, 0);
+            Do("wait 0.02");
+        }
+        Assert.True(done(), "did not happen in time");
+    }
 }
