@@ -34,11 +34,11 @@ public abstract class GameTest
 
     protected static string Do(params string[] commands) => string.Concat(commands.Select(Host.Do));
 
-    /// <summary>Starts a fresh game past the tutorial, as a player who has done it.</summary>
-    protected static void StartPastTutorial()
+    /// <summary>Starts a fresh game past the tutorial, as a player who has done it and so many challenges.</summary>
+    protected static void StartPastTutorial(int challengesUnlocked = 1)
     {
         var prefs = Path.GetTempFileName();
-        File.WriteAllText(prefs, GameEnums.helpShowed + "\t1\n");
+        File.WriteAllText(prefs, GameEnums.helpShowed + "\t1\n" + GameEnums.challangesCompleted + "\t" + challengesUnlocked + "\n");
         Start(prefs);
         File.Delete(prefs);
     }
@@ -46,34 +46,44 @@ public abstract class GameTest
     protected static PlayerControl Player => Object.FindObjectOfType<PlayerControl>();
     protected static int Slot => Player.GetIndex();
 
-    /// <summary>The first shape ahead of the player that fits, once one has come; till then the player dodges.</summary>
+    /// <summary>The first shape ahead of the player that fits, moving since the last frame, with no other shape
+    /// beside it, once one has come; till then the player dodges.</summary>
     protected static Obstacle Shape(Func<Obstacle, bool> fits)
     {
         Obstacle shape = null;
-        Dodge(() => (shape = Object.FindObjectsOfType<Obstacle>().FirstOrDefault(o => o.transform.position.y > Player.transform.position.y + 1 && fits(o))) != null, 30);
+        var seen = new Obstacle[0];
+        bool Alone(Obstacle o) => !seen.Any(x => x != o && Math.Abs(x.transform.position.x - o.transform.position.x) < 2.5f && Math.Abs(x.transform.position.y - o.transform.position.y) < 2.5f);
+        Dodge(() =>
+        {
+            shape = seen.FirstOrDefault(o => o && o.transform.position.y > Player.transform.position.y + 1 && fits(o) && Alone(o));
+            seen = Object.FindObjectsOfType<Obstacle>();
+            return shape;
+        }, 60);
         return shape;
     }
 
-    /// <summary>Once the shape has started moving, steers the player onto it; the next frame they meet.</summary>
+    /// <summary>Steers the player onto the shape; the next frame they meet.</summary>
     protected static void Dash(Obstacle shape)
     {
-        Do("wait 0.02");
         Player.transform.position = shape.transform.position;
         Do("wait 0.02");
     }
 
-    protected static void DashOther() => Dash(Shape(o => (int)o.type != Slot));
+    protected static void DashOther()
+    {
+        while (!Player.isFailed) Dash(Shape(o => (int)o.type != Slot));
+    }
 
-    /// <summary>Steers frame by frame clear of shapes of other colours, into a bonus line once it is near, until done.</summary>
+    /// <summary>Steers frame by frame clear of the shapes, into a bonus line once it is near, until done.</summary>
     protected static void Dodge(Func<bool> done, float seconds)
     {
         for (int i = 0; i < seconds * 60 && !done(); i++)
         {
             var p = Player.transform.position;
             var line = Object.FindObjectsOfType<Collider2D>().FirstOrDefault(c => c.CompareTag("bonusTrigger") && c.transform.position.y - p.y < 2.5f);
-            var others = Object.FindObjectsOfType<Obstacle>().Where(o => (int)o.type != Slot && Math.Abs(o.transform.position.y - p.y) < 3).ToList();
-            float x = line ? line.transform.position.x : new[] { -2f, -1f, 0f, 1f, 2f }
-                .OrderByDescending(l => others.Select(o => Math.Abs(o.transform.position.x - l) - o.transform.localScale.x / 2).DefaultIfEmpty(9).Min()).First();
+            var near = Object.FindObjectsOfType<Obstacle>().Where(o => Math.Abs(o.transform.position.y - p.y) < 3).ToList();
+            float x = line ? line.transform.position.x : new[] { -2f, -1f, 0f, 1f, 2f }.OrderByDescending(lane =>
+                near.Select(o => Math.Abs(o.transform.position.x - lane) - o.transform.localScale.x / 2).DefaultIfEmpty(9).Min()).First();
             Player.transform.position = new Vector3(x, p.y, 0);
             Do("wait 0.02");
         }

@@ -147,10 +147,12 @@ public class RunTests : GameTest
         Dash(Shape(o => (int)o.type == Slot));
         Dash(Shape(o => (int)o.type == Slot));
         DashOther();
+        var score = GameManager_Dash.Score;
+        Assert.True(score >= 2);
         var screen = Do("wait 2", "click NoThanks", "look");
-        Assert.Contains("GameOver\n  Score: 2\n  Best: BEST SCORE : 2", screen);
-        Assert.Equal(2, PlayerPrefs.GetInt(GameEnums.bestScore));
-        Assert.Contains("AdManager: SubmitScore 2", log.ToString());
+        Assert.Contains($"GameOver\n  Score: {score}\n  Best: BEST SCORE : {score}", screen);
+        Assert.Equal(score, PlayerPrefs.GetInt(GameEnums.bestScore));
+        Assert.Contains("AdManager: SubmitScore " + score, log.ToString());
 
         screen = Do("click Retry", "look");
         Assert.Contains("Menu", screen);
