@@ -8,7 +8,6 @@ public class CoinsTest : GameTest
     [Fact]
     public void BalanceIsSavedNeverNegativeAndShown()
     {
-        var prefs = Path.GetTempFileName();
         File.WriteAllText(prefs, GameEnums.totalCoins + "\t30\n");
         Start(prefs);
         Assert.Contains("Coins: 30", Do("look"));
@@ -20,6 +19,5 @@ public class CoinsTest : GameTest
         StoreManager.DeductCoins(80);
         Assert.Equal(0, PlayerPrefs.GetInt(GameEnums.totalCoins));
         Assert.Contains("Coins: 0", Do("look"));
-        File.Delete(prefs);
     }
 }

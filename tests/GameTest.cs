@@ -11,9 +11,11 @@ using Object = UnityEngine.Object;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public abstract class GameTest
+public abstract class GameTest : IDisposable
 {
     protected readonly StringWriter log = new StringWriter();
+    /// <summary>The test's own prefs file, for starts that read or keep progress; gone when the test ends.</summary>
+    protected readonly string prefs = Path.GetTempFileName();
 
     /// <summary>The scripts' static fields as the first test found them, before the game ever ran.</summary>
     static readonly (FieldInfo field, object value)[] firstValues = typeof(UIHandler_Dash).Assembly.GetTypes()
@@ -26,6 +28,8 @@ public abstract class GameTest
         Start(null);
     }
 
+    public void Dispose() => File.Delete(prefs);
+
     protected static void Start(string prefsFile)
     {
         foreach (var (field, value) in firstValues) field.SetValue(null, value);
@@ -35,12 +39,10 @@ public abstract class GameTest
     protected static string Do(params string[] commands) => string.Concat(commands.Select(Host.Do));
 
     /// <summary>Starts a fresh game past the tutorial, as a player who has done it and so many challenges.</summary>
-    protected static void StartPastTutorial(int challengesUnlocked = 1)
+    protected void StartPastTutorial(int challengesUnlocked = 1)
     {
-        var prefs = Path.GetTempFileName();
         File.WriteAllText(prefs, GameEnums.helpShowed + "\t1\n" + GameEnums.challangesCompleted + "\t" + challengesUnlocked + "\n");
         Start(prefs);
-        File.Delete(prefs);
     }
 
     protected static PlayerControl Player => Object.FindObjectOfType<PlayerControl>();

@@ -31,7 +31,6 @@ public class MenuTests : GameTest
     [Fact]
     public void DailyBonusIsPaidOnceADay()
     {
-        var prefs = Path.GetTempFileName();
         Start(prefs);
         Do("wait 1.5");
         Start(prefs);
@@ -42,7 +41,6 @@ public class MenuTests : GameTest
         File.WriteAllText(prefs, File.ReadAllText(prefs).Replace(DailyBonus.Today(), "2000-01-01"));
         Start(prefs);
         Assert.Contains("Coins: 200", Do("wait 1.5", "look"));
-        File.Delete(prefs);
     }
 
     [Fact]
