@@ -118,7 +118,7 @@ public static class Scene
         var coins = Obj("Coins", menu);
         Add<CoinsStatus>(coins, "txt", coins.AddComponent<Text>());
         var skins = Obj("Skins", menu).AddComponent<HorizontalScrollSnap>();
-        var socialIcons = new GameObject[20];
+        var socialIcons = new GameObject[28];
         for (int i = 0; i < 20; i++)
         {
             var screen = Obj("Skin" + (i + 1), skins.transform);

@@ -27,8 +27,7 @@ public class ObstaclesHandler : MonoBehaviour
 
     private int shapeSetIndex;
     /// <summary>
-    /// Indexed by level, so these tables cap how far level can climb; once level passes the last
-    /// entry (index 14), CreateObstacle reads past the end and throws.
+    /// Indexed by level; from the last entry (index 14) on, CreateObstacle keeps reading the last one.
     /// </summary>
     int[] levelsCount = { 20, 30, 30, 40, 40, 50, 50, 55, 55, 60, 60, 60, 60, 60, 60 };
     float[] levelMaxSizes = { 1.5f, 1.6f, 1.7f, 1.8f, 1.9f, 2, 2, 2, 2, 2, 2, 2, 2, 2, 2 };
@@ -118,7 +117,7 @@ public class ObstaclesHandler : MonoBehaviour
         // Only obstacles near the edges may grow past scale 1, up to the level cap, which keeps
         // the centre lane passable.
         if (spawnPos.x < -1.2f || spawnPos.x > 1.2f)
-            maxSize = levelMaxSizes[level];
+            maxSize = levelMaxSizes[Mathf.Clamp(level, 0, levelMaxSizes.Length - 1)];
         else
             maxSize = 1;
 
@@ -132,7 +131,7 @@ public class ObstaclesHandler : MonoBehaviour
         obstaclesCreated++;
 
         // place bonus line 
-        if (obstaclesCreated >= Random.Range(levelsCount[level], levelsCount[level] + 20))
+        if (obstaclesCreated >= Random.Range(levelsCount[Mathf.Clamp(level, 0, levelsCount.Length - 1)], levelsCount[Mathf.Clamp(level, 0, levelsCount.Length - 1)] + 20))
         {
             Vector3 spawnPosLine = spawnPos;
             spawnPosLine.x = Random.Range(-GameManager_Dash.xLimit, GameManager_Dash.xLimit);

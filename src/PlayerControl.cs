@@ -297,9 +297,9 @@ public class PlayerControl : MonoBehaviour
             dragDist = startInput.x - Input.mousePosition.x;
             startInput = Input.mousePosition;
         }
-        // Press frames get a zero drag, so a new touch does not carry over the previous touch's
-        // movement.
-        if (Input.GetMouseButtonDown(0))
+        // Press frames and frames with no touch get a zero drag, so neither a new touch nor a
+        // released one carries over the previous touch's movement.
+        if (Input.GetMouseButtonDown(0) || !Input.GetMouseButton(0))
         {
             dragDist = 0;
         }

@@ -25,12 +25,13 @@ public class UpgradeHandler : MonoBehaviour
     Color _orgColor, color1, color2, color3;
 
     /// <summary>
-    /// Loads 20 flags when nothing is saved. Character 0 is always unlocked, and the array is
-    /// written back.
+    /// Loads 20 flags when nothing is saved and grows them to one per price. Character 0 is always
+    /// unlocked, and the array is written back.
     /// </summary>
     void Awake()
     {
         unlocked = PlayerPrefsX.GetBoolArray(GameEnums.charactersBought, false, 20);
+        System.Array.Resize(ref unlocked, prices.Length);
         unlocked[0] = true;
 
 

@@ -1,5 +1,7 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.UI.Extensions;
 using Xunit;
 
 public class MenuTests : GameTest
@@ -16,6 +18,10 @@ public class MenuTests : GameTest
         screen = Do("swipe Skins 2", "look");
         Assert.Contains("[Buy] 200", screen);
         Assert.DoesNotContain("[Play]", screen);
+
+        var skins = Object.FindObjectsOfType<HorizontalScrollSnap>().First(s => s.name == "Skins");
+        for (int i = 20; i < 28; i++) new GameObject("Skin" + (i + 1)).transform.parent = skins.transform;
+        Assert.Contains("[Buy] 250", Do("swipe Skins 20", "look"));
     }
 
     [Fact]

@@ -36,6 +36,13 @@ public class RunTests : GameTest
         StartPastTutorial();
         Do("click Play", "key LeftArrow 10");
         Assert.Equal(-1f, Player.transform.position.x, 2);
+        Input.mouseHeld = true;
+        Do("wait 0.02");
+        Input.mousePosition.x += 20;
+        Do("wait 0.02");
+        Input.mouseHeld = false;
+        Do("wait 0.5");
+        Assert.Equal(-0.84f, Player.transform.position.x, 2);
         Assert.True(Shape(o => true).transform.position.y > Camera.main.transform.position.y + 4);
         var slot = Slot;
         for (int i = 0; i < 20 && Slot == slot; i++) Do("key UpArrow 1");
@@ -91,6 +98,11 @@ public class RunTests : GameTest
         Assert.Empty(Object.FindObjectsOfType<Obstacle>());
         Assert.Equal(0.05f, Player.speed, 3);
         Assert.True(Shape(o => true).transform.localScale.x < 2);
+
+        handler.level = 15;
+        var shapes = Object.FindObjectsOfType<Obstacle>();
+        Dodge(() => Object.FindObjectsOfType<Obstacle>().Except(shapes).Any(), 5);
+        Assert.DoesNotContain("Exception", log.ToString());
     }
 
     [Fact]
