@@ -27,7 +27,8 @@ public class ObstaclesHandler : MonoBehaviour
 
     private int shapeSetIndex;
     /// <summary>
-    /// Indexed by level; from the last entry (index 14) on, CreateObstacle keeps reading the last one.
+    /// Indexed by level, so these tables cap how far level can climb: IncreaseLevel stops it at the
+    /// last entry (index 14).
     /// </summary>
     int[] levelsCount = { 20, 30, 30, 40, 40, 50, 50, 55, 55, 60, 60, 60, 60, 60, 60 };
     float[] levelMaxSizes = { 1.5f, 1.6f, 1.7f, 1.8f, 1.9f, 2, 2, 2, 2, 2, 2, 2, 2, 2, 2 };
@@ -117,7 +118,7 @@ public class ObstaclesHandler : MonoBehaviour
         // Only obstacles near the edges may grow past scale 1, up to the level cap, which keeps
         // the centre lane passable.
         if (spawnPos.x < -1.2f || spawnPos.x > 1.2f)
-            maxSize = levelMaxSizes[Mathf.Clamp(level, 0, levelMaxSizes.Length - 1)];
+            maxSize = levelMaxSizes[level];
         else
             maxSize = 1;
 
@@ -131,7 +132,7 @@ public class ObstaclesHandler : MonoBehaviour
         obstaclesCreated++;
 
         // place bonus line 
-        if (obstaclesCreated >= Random.Range(levelsCount[Mathf.Clamp(level, 0, levelsCount.Length - 1)], levelsCount[Mathf.Clamp(level, 0, levelsCount.Length - 1)] + 20))
+        if (obstaclesCreated >= Random.Range(levelsCount[level], levelsCount[level] + 20))
         {
             Vector3 spawnPosLine = spawnPos;
             spawnPosLine.x = Random.Range(-GameManager_Dash.xLimit, GameManager_Dash.xLimit);
@@ -215,7 +216,7 @@ public class ObstaclesHandler : MonoBehaviour
 
     public void IncreaseLevel()
     {
-        level++;
+        level = Mathf.Clamp(level + 1, 0, levelsCount.Length - 1);
         firstLvlRandVal = Random.value;
     }
     private void CreateBonusObstacles()

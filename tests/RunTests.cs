@@ -99,7 +99,7 @@ public class RunTests : GameTest
         Assert.Equal(0.05f, Player.speed, 3);
         Assert.True(Shape(o => true).transform.localScale.x < 2);
 
-        handler.level = 15;
+        for (int i = 0; i < 15; i++) handler.IncreaseLevel();
         var shapes = Object.FindObjectsOfType<Obstacle>();
         Dodge(() => Object.FindObjectsOfType<Obstacle>().Except(shapes).Any(), 5);
         Assert.DoesNotContain("Exception", log.ToString());
